@@ -1,0 +1,6 @@
+public enum MovingDirection
+{
+    None,
+    Left,
+    Right
+}
