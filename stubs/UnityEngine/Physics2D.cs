@@ -92,6 +92,7 @@ namespace UnityEngine
         internal static void Step()
         {
             float deltaTime = Time.deltaTime;
+            touching.RemoveWhere(pair => pair.Item1.destroyed);
             var live = GameObject.all.Where(o => o.IsLive).ToList();
             var bodies = live.SelectMany(o => o.components.OfType<Rigidbody2D>()).ToList();
             var boxes = live.SelectMany(o => o.components.OfType<BoxCollider2D>()).Where(b => b.enabled).ToList();
