@@ -222,6 +222,22 @@ public class GameTests
     }
 
     [Fact]
+    public void RopeAngleIsMinusNinetyStraightBelowTheHolder()
+    {
+        var verletRope = GameObject.Find("Rope").GetComponent<GameEngineVerletRope>();
+        Rigidbody2D holder = GameObject.Find("RopeHolder").GetComponent<Rigidbody2D>();
+        Rigidbody2D body = new GameObject("Body").AddComponent<Rigidbody2D>();
+        body.transform.position = holder.transform.position + new Vector3(0.0f, -3.0f, 0.0f);
+
+        verletRope.createRope(holder, body, false, 1.0f, 0.0f);
+        Assert.Equal(-90.0f, verletRope.getAngle(), 3);
+
+        body.transform.position = holder.transform.position + new Vector3(4.0f, 0.0f, 0.0f);
+        Assert.Equal(0.0f, verletRope.getAngle(), 3);
+        Assert.Equal(1.0f, verletRope.GetStretchOverlength(), 3);
+    }
+
+    [Fact]
     public void ScaledValuesAreThoseOfPlayerScriptsComments()
     {
         Assert.Equal(3.625f, GameEngineMath.ScaleValueWithSourceClamped(12.5f, 0.0f, 25.0f, 0.0f, 7.25f), 4);
