@@ -522,7 +522,7 @@ public class PlayerScript : MonoBehaviour
         bool barBottomHit = false;
         if (!ropeHit)
         {
-            barBottomHit = info.selfObject.CompareTag("BarBottom");
+            barBottomHit = info.otherObject.CompareTag("BarBottom");
         }
 
         if (isDead == false)

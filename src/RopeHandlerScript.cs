@@ -53,10 +53,12 @@ public class RopeHandlerScript : MonoBehaviour
             }
             leftDJ.distance = distance;
             leftDJ.maxDistanceOnly = false;
+        }
 
-            // The verlet rope is created only when a left hand is given, and it runs to the right
-            // hand.
-            verletRopeScript.createRope(holderObject.GetComponent<Rigidbody2D>(), playerHandRight, false, 1, 0);
+        // The verlet rope runs to the right hand, or to the left one when there is no right hand.
+        if (distance != Defs.NO_VALUE)
+        {
+            verletRopeScript.createRope(holderObject.GetComponent<Rigidbody2D>(), playerHandRight != null ? playerHandRight : playerHandLeft, false, 1, 0);
         }
     }
 
@@ -71,12 +73,12 @@ public class RopeHandlerScript : MonoBehaviour
 
         float distance = Defs.NO_VALUE;
 
-        DistanceJoint2D thisJoint = holderObject.AddComponent<DistanceJoint2D>();
+        DistanceJoint2D thisJoint = holder.AddComponent<DistanceJoint2D>();
         thisJoint.connectedBody = attacher;
         thisJoint.distance = Vector2.Distance(holder.gameObject.transform.position, attacher.gameObject.transform.position);
         thisJoint.maxDistanceOnly = false;
 
-        verletRopeScript.createRope(holderObject.GetComponent<Rigidbody2D>(), attacher, false, 1, 0);
+        verletRopeScript.createRope(holder.GetComponent<Rigidbody2D>(), attacher, false, 1, 0);
     }
 
     public void DestroyRope()

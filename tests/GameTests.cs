@@ -222,6 +222,25 @@ public class GameTests
     }
 
     [Fact]
+    public void RopeRunsToWhicheverHandIsGivenAndFromTheGivenHolder()
+    {
+        Wait(1);
+        Rigidbody2D leftHand = Ragdoll.goRopeAnchorLeft.GetComponent<Rigidbody2D>();
+        rope.createRope(0.0f, null, leftHand);
+        Assert.True(rope.IsRopeActive());
+        rope.DestroyRope();
+        rope.createRope(0.0f, Ragdoll.goRopeAnchorRight.GetComponent<Rigidbody2D>(), null);
+        Assert.True(rope.IsRopeActive());
+        rope.DestroyRope();
+
+        GameObject holder = new GameObject("OtherHolder");
+        holder.AddComponent<Rigidbody2D>().transform.position = new Vector3(20.0f, 5.0f, 0.0f);
+        rope.createRope(holder, leftHand);
+        Assert.Equal(Vector2.Distance(holder.transform.position, leftHand.transform.position), holder.GetComponent<DistanceJoint2D>().distance, 3);
+        Assert.Equal(Vector2.Distance(holder.transform.position, leftHand.transform.position), rope.GetLength(), 3);
+    }
+
+    [Fact]
     public void RopeAngleIsMinusNinetyStraightBelowTheHolder()
     {
         var verletRope = GameObject.Find("Rope").GetComponent<GameEngineVerletRope>();
