@@ -69,7 +69,7 @@ public class GameTests
 
         Wait(30);
         Vector2 holder = rope.GetHolderObjectPosition();
-        Assert.Equal(rope.GetLength(), Vector2.Distance(holder, Ragdoll.goRopeAnchorRight.transform.position), 1);
+        Assert.Equal(rope.GetLength(), Vector2.Distance(holder, Ragdoll.goRopeAnchorRight.transform.position), 0.05f);
         Assert.True(player.GetPositionY() < holder.y);
 
         Tap(640, 100);
