@@ -236,8 +236,9 @@ public class GameTests
         GameObject holder = new GameObject("OtherHolder");
         holder.AddComponent<Rigidbody2D>().transform.position = new Vector3(20.0f, 5.0f, 0.0f);
         rope.createRope(holder, leftHand);
-        Assert.Equal(Vector2.Distance(holder.transform.position, leftHand.transform.position), holder.GetComponent<DistanceJoint2D>().distance, 3);
-        Assert.Equal(Vector2.Distance(holder.transform.position, leftHand.transform.position), rope.GetLength(), 3);
+        float length = Vector2.Distance(holder.transform.position, leftHand.transform.position);
+        Assert.Equal(length, holder.GetComponent<DistanceJoint2D>().distance, 3);
+        Assert.Equal(length, rope.GetLength(), 3);
     }
 
     [Fact]
