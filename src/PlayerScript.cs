@@ -517,10 +517,10 @@ public class PlayerScript : MonoBehaviour
     {
         float relativeVelocity = info.collision.relativeVelocity.magnitude;
 
-        bool ropeHit = info.otherObject.CompareTag("BarTop");
+        bool barTopHit = info.otherObject.CompareTag("BarTop");
         bool legHit = info.selfObject.CompareTag("LegPart");
         bool barBottomHit = false;
-        if (!ropeHit)
+        if (!barTopHit)
         {
             barBottomHit = info.otherObject.CompareTag("BarBottom");
         }
@@ -528,7 +528,7 @@ public class PlayerScript : MonoBehaviour
         if (isDead == false)
         {
             // hit the floor
-            if (ropeHit == false && legHit == false)
+            if (barTopHit == false && legHit == false)
             {
                 isDead = true;
 			    GameCommunication.gameOver = true;
