@@ -210,8 +210,8 @@ public class PlayerScript : MonoBehaviour
                 // -12.5 allows 3.625, 0 allows 0.
                 float ropeMaxSpeed = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(angle), 0.0f, 25.0f, 0.0f, 7.25f);
 
-                float ax = GetAbsoluteSpeed();
-                if(ax > ropeMaxSpeed)
+                float absoluteSpeed = GetAbsoluteSpeed();
+                if(absoluteSpeed > ropeMaxSpeed)
                 {
                     // Brakes by 10% per frame rather than clamping, so overspeed decays over
                     // several frames.
